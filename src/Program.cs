@@ -41,7 +41,7 @@ namespace appUpdater_console {
             try {
                 string dataPath = Environment.GetFolderPath(
                     Environment.SpecialFolder.MyDocuments) +
-                    "\\GalmeNex\\Setup\\data.dat";
+                    "\\GalmeNex\\setup\\data.dat";
                 if (!File.Exists(dataPath)) {
                     Console.WriteLine("Error: data.dat file does not exists. Updater finished. \n\n");
                     Environment.Exit(1);
