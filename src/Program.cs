@@ -71,10 +71,14 @@ namespace appUpdater_console {
             try {
                 processInfo.FileName = filePath;
                 Process appinstall = Process.Start(processInfo);
-                appinstall.WaitForInputIdle();
+                try {
+                    appinstall.WaitForInputIdle();
+                } catch (InvalidOperationException) {
+                }
                 appinstall.WaitForExit();
             } catch {
-
+                Console.WriteLine("Error running installer. Updater finished. \n\n");
+                Environment.Exit(1);
             }
 
             Console.WriteLine("Launching GalmeNex again.\n\n");
