@@ -47,11 +47,9 @@ namespace appUpdater_console {
                     Environment.Exit(1);
                 }
                 using (StreamReader sw = File.OpenText(dataPath)) {
-                    string s = "";
                     for (int i = 0; i < 2; i++) {
-                        s = sw.ReadLine();
-                        aplicationtData[i] = s;
-                    };
+                        aplicationtData[i] = sw.ReadLine();
+                    }
                 }
 
             } catch {
