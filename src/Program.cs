@@ -46,9 +46,9 @@ namespace appUpdater_console {
                     Console.WriteLine("Error: data.dat file does not exists. Updater finished. \n\n");
                     Environment.Exit(1);
                 }
-                using (StreamReader sw = File.OpenText(dataPath)) {
+                using (StreamReader reader = File.OpenText(dataPath)) {
                     for (int i = 0; i < 2; i++) {
-                        aplicationtData[i] = sw.ReadLine();
+                        aplicationtData[i] = reader.ReadLine();
                     }
                 }
 
