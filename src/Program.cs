@@ -37,7 +37,7 @@ namespace appUpdater_console {
             Thread.Sleep(1000);  // para não concorrer com a aplicação principal pelos acessos a ficheiro
 
             ProcessStartInfo processInfo = new ProcessStartInfo();
-            string[] aplicationtData = { "", "" };
+            string[] applicationData = { "", "" };
             try {
                 string dataPath = Environment.GetFolderPath(
                     Environment.SpecialFolder.MyDocuments) +
@@ -48,7 +48,7 @@ namespace appUpdater_console {
                 }
                 using (StreamReader reader = File.OpenText(dataPath)) {
                     for (int i = 0; i < 2; i++) {
-                        aplicationtData[i] = reader.ReadLine();
+                        applicationData[i] = reader.ReadLine();
                     }
                 }
 
@@ -57,7 +57,7 @@ namespace appUpdater_console {
                 Environment.Exit(1);
             }
 
-            if (string.IsNullOrEmpty(aplicationtData[0]) || string.IsNullOrEmpty(aplicationtData[1])) {
+            if (string.IsNullOrEmpty(applicationData[0]) || string.IsNullOrEmpty(applicationData[1])) {
                 Console.WriteLine("Error: data.dat corrupted. Updater finished. \n\n");
                 Environment.Exit(1);
             }
@@ -65,7 +65,7 @@ namespace appUpdater_console {
             Console.WriteLine("Running installer.\n\n");
             string filePath = Environment.GetFolderPath(
                 Environment.SpecialFolder.MyDocuments) +
-                "\\GalmeNex\\setup\\" + aplicationtData[0];
+                "\\GalmeNex\\setup\\" + applicationData[0];
             try {
                 processInfo.FileName = filePath;
                 Process appinstall = Process.Start(processInfo);
